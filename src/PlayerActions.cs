@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Enum representing the possible player actions that are triggered by keyboard commands.
+/// </summary>
+public enum PlayerActions {
+	/// <summary>
+	/// SpawnDone is also raised in code when the local player starts.
+	/// </summary>
+	None,
+	Fire1,
+	Fire2,
+    SpawnDone,
+	Pause,
+    Unpause,
+    Mute
+}
