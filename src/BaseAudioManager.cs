@@ -112,6 +112,15 @@ public class BaseAudioManager : MonoBehaviour
     {
 
     }
+
+    /// <summary>
+    /// The events are static, so without this a destroyed manager would keep receiving them.
+    /// </summary>
+    protected virtual void OnDestroy()
+    {
+        AudioStateChangeEvent -= OnAudioStateChanged;
+        BaseInputManager.ActionEvent -= OnPlayerActionEvent;
+    }
     protected virtual void OnUpdate()
     {
         HandleMusic();
@@ -131,6 +140,7 @@ public class BaseAudioManager : MonoBehaviour
             switch (e.NewState)
             {
                 case AudioState.Unpaused:
+                    _crntAudioState = AudioState.Unpaused;
                     if (MainMixer != null)
                     {
                         // A single snapshot at weight 1 with zero time gives an instant switch.
@@ -142,6 +152,7 @@ public class BaseAudioManager : MonoBehaviour
                     }
                     break;
                 case AudioState.Paused:
+                    _crntAudioState = AudioState.Paused;
                     if (MainMixer != null)
                     {
                         MainMixer.TransitionToSnapshots(new AudioMixerSnapshot[] { MainPausedSnapshot }, new float[] { 1.0f }, 0.0f);
@@ -179,22 +190,13 @@ public class BaseAudioManager : MonoBehaviour
     /// <param name="e"></param>
     private void OnPlayerActionEvent(object sender, PlayerActionEventArgs e)
     {
-        // When muted, Mute sends Unpaused, which only switches snapshots and does not put the
-        // volume back.
+        // Mute sends Muted each time; the toggle in OnAudioStateChanged mutes or restores.
         if (e.Info == PlayerActions.Mute)
         {
-            if (_muted)
-            {
-                AudioStateEventArgs args = new AudioStateEventArgs(AudioState.Unpaused);
-                // Fires the static event directly; this object's handler was added in Awake, so
-                // the event is not null here.
-                AudioStateChangeEvent(this, args);
-            }
-            else
-            {
-                AudioStateEventArgs args = new AudioStateEventArgs(AudioState.Muted);
-                AudioStateChangeEvent(this, args);
-            }
+            AudioStateEventArgs args = new AudioStateEventArgs(AudioState.Muted);
+            // Fires the static event directly; this object's handler was added in Awake, so
+            // the event is not null here.
+            AudioStateChangeEvent(this, args);
         }
         if (e.Info == PlayerActions.Pause)
         {

@@ -129,6 +129,11 @@ public class BaseEnemy : BaseCharacter, IEnemy
     {
         base.OnKilledBy(attacker);
 
+        // A player killer scores the enemy's XP.
+        IPlayer player = attacker as IPlayer;
+        if (player != null)
+            player.Score += Config.XP;
+
         // With no subscribers, the death is only logged.
         if (KilledEvent != null)
                 KilledEvent(this, System.EventArgs.Empty);
@@ -138,6 +143,7 @@ public class BaseEnemy : BaseCharacter, IEnemy
 
     public virtual void Kill(ICharacter character)
     {
-
+        // Through the damage path, so the server and single-death rules hold.
+        TakeDamage(character, Health);
     }
 }

@@ -20,4 +20,42 @@ public partial class BaseUIManager : MonoBehaviour
         BasePlayerController.LivesChangedEvent += OnLivesChanged;
         BasePlayerController.ScoreChangedEvent += OnScoreChanged;
     }
+
+    /// <summary>
+    /// Unsubscribe from the player stat events.
+    /// </summary>
+    protected virtual void OnDestroy()
+    {
+        // The events are static, so without this a destroyed manager would keep receiving them.
+        BasePlayerController.HealthChangedEvent -= OnPlayerHealthChanged;
+        BasePlayerController.LivesChangedEvent -= OnLivesChanged;
+        BasePlayerController.ScoreChangedEvent -= OnScoreChanged;
+    }
+
+    /// <summary>
+    /// Does nothing by default; subclasses show the player's health.
+    /// </summary>
+    /// <param name="sender">The object which raised the event.</param>
+    /// <param name="e">The current and max health.</param>
+    protected virtual void OnPlayerHealthChanged(object sender, PlayerStatChangedEventArgs e)
+    {
+    }
+
+    /// <summary>
+    /// Does nothing by default; subclasses show the player's lives.
+    /// </summary>
+    /// <param name="sender">The object which raised the event.</param>
+    /// <param name="e">The current and max lives.</param>
+    protected virtual void OnLivesChanged(object sender, PlayerStatChangedEventArgs e)
+    {
+    }
+
+    /// <summary>
+    /// Does nothing by default; subclasses show the score.
+    /// </summary>
+    /// <param name="sender">The object which raised the event.</param>
+    /// <param name="e">The new score.</param>
+    protected virtual void OnScoreChanged(object sender, ValueChangedEventArgs e)
+    {
+    }
 }

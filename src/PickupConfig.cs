@@ -3,7 +3,6 @@ using UnityEngine;
 /// PickupConfig.cs 
 /// Holds the attribute data of a pickup object.
 /// </summary>
-public enum PickupType { DAMAGE, HEALTH, SPEED, STAMINA}
 /// <summary>
 /// Each asset made from this menu describes one kind of pickup; Amount is read according to PType.
 /// </summary>

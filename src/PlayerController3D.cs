@@ -143,7 +143,22 @@ public class PlayerController3D: BasePlayerController
                             pickup.OnInteract();
                         }
                         break;
-                    // Life, Ammo and None pickups are ignored here.
+                    // Both are used up only when they change something, as Health is.
+                    case PickupType.Ammo:
+                        ProjectileWeapon3D weapon = _crntWeapon as ProjectileWeapon3D;
+                        if (weapon != null && weapon.Reload((int)pickup.Config.Amount)) {
+                            Debug.LogFormat("Ammo is now {0}.", weapon.GetAmmoState().x);
+                            pickup.OnInteract();
+                        }
+                        break;
+                    case PickupType.Life:
+                        if (Lives < MaxLives) {
+                            Lives = Mathf.Min(Lives + (int)pickup.Config.Amount, MaxLives);
+                            Debug.LogFormat("Lives are now {0}.", Lives);
+                            pickup.OnInteract();
+                        }
+                        break;
+                    // None pickups are ignored here.
                     default:
                         break;
                 }

@@ -98,9 +98,9 @@ public class ProjectileWeapon3D : BaseWeapon
             timeFiring = 0;
             FireProjectile(ProjectilePrefab, MuzzleVelocity);
         }
-        else
+        else if (_crntAmmo <= 0)
         {
-            // Also played when the weapon is just cooling down, not only when ammo is empty.
+            // Played only when the ammo is out, not while the weapon is cooling down.
             if (_audioSrc != null && NoAmmoSound != null)
                 _audioSrc.PlayOneShot(NoAmmoSound);
         }

@@ -83,13 +83,11 @@ public class RocketProjectile3D : BaseProjectile3D
     {
         //If we do not wish to check for a max range limit and instead
         //detonate the projectile after it's specified lifetime expires.
-        if (ExplodesAtEndOfLife)
-        {
-            // With this flag set the rocket explodes on its first Update, before the range check
-            // below can run.
+        // Past its range the rocket explodes where the base would just remove it.
+        if (ExplodesAtEndOfLife && Vector3.Distance(_firingPoint, transform.position) > _range)
             DoExplosion();
-        }
-        base.OnUpdate();
+        else
+            base.OnUpdate();
     }
 
     #endregion

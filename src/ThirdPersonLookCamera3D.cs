@@ -24,6 +24,14 @@ public class ThirdPersonLookCamera3D : ThirdPersonCamera3D
         Cursor.lockState = CursorLockMode.Locked;
     }
 
+    /// <summary>
+    /// The event is static, so without this a destroyed camera would keep turning the target.
+    /// </summary>
+    protected virtual void OnDestroy()
+    {
+        BaseInputManager.MouseInputEvent -= OnMouseInput;
+    }
+
     private void OnMouseInput(object sender, MouseInputEventArgs e)
     {
         // A zero position counts as no input, and LastInputPosition keeps its old value.

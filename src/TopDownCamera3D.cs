@@ -6,11 +6,12 @@ public class TopDownCamera3D : BaseCamera
     
     protected override void FollowPlayer()
     {
-        // All three axes ease toward the player, and the camera then aims at the player.
+        // All three axes ease toward a point _CameraHeight above the player, and the camera then
+        // aims at the player.
         float offset = _smoothingFactor * Time.deltaTime;
 
         float newX = Mathf.Lerp(transform.position.x, _player.position.x, offset);
-        float newY = Mathf.Lerp(transform.position.y, _player.position.y, offset);
+        float newY = Mathf.Lerp(transform.position.y, _player.position.y + _CameraHeight, offset);
         float newZ = Mathf.Lerp(transform.position.z, _player.position.z, offset);
 
         transform.position = new Vector3(newX, newY, newZ);

@@ -409,11 +409,9 @@ public class UIManager : BaseUIManager
         // Cleared first so that a key held during the fade cannot start the game a second time.
         StartMode = false;
 
-        // This fades the start screen, not the end screen, whenever the end screen is at all
-        // visible; the same fade is started again just below, so two coroutines can run on one
-        // group.
+        // Fades the end screen out whenever it is at all visible.
         if (EndGameScreenGroup != null && EndGameScreenGroup.alpha > 0)
-            StartCoroutine(FadeGroup(StartScreenGroup, FadeOutSpeed, false));
+            StartCoroutine(FadeGroup(EndGameScreenGroup, FadeOutSpeed, false));
 
         //given our current UGUI animator, turn off the start screen
         if (StartScreenGroup != null)
@@ -598,7 +596,7 @@ public class UIManager : BaseUIManager
                 {
                     if(player.isLocalPlayer)
                     {
-                        player.CallCmdSendChatMessage(ChatEntryField.text);
+                        player.CmdSendChatMessage(ChatEntryField.text);
                         break;
                     }
                 }

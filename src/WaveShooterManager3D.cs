@@ -424,7 +424,7 @@ public class WaveShooterManager3D : BaseGameManager
             {
                 if (otherPlayer != null)
 
-                    otherPlayer.CallRpcReceiveChatMessage(message);
+                    otherPlayer.RpcReceiveChatMessage(message);
             }
         }
     }
