@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: keyboard and mouse input, fed by the host, plus the screen and
 // cursor, written from what the game scripts call.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,28 +22,28 @@ namespace UnityEngine
     /// </summary>
     public static class Input
     {
-        private static HashSet<KeyCode> _held = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> _previous = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _pressed = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
         internal static void SetKey(KeyCode key, bool held)
         {
-            if (held)
-                _held.Add(key);
-            else
+            if (!held)
                 _held.Remove(key);
+            else if (_held.Add(key))
+                _pressed.Add(key);
         }
 
         internal static void EndFrame()
         {
-            _previous = new HashSet<KeyCode>(_held);
+            _pressed.Clear();
         }
 
         internal static void Clear()
         {
             _held.Clear();
-            _previous.Clear();
+            _pressed.Clear();
             mousePosition = Vector3.zero;
         }
 
@@ -54,16 +53,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// True on the first frame the key is held.
+        /// True on the first frame of a press.
         /// </summary>
         public static bool GetKeyDown(KeyCode key)
         {
-            return _held.Contains(key) && !_previous.Contains(key);
+            return _pressed.Contains(key);
         }
 
         public static bool anyKeyDown
         {
-            get { return _held.Any(key => !_previous.Contains(key)); }
+            get { return _pressed.Count > 0; }
         }
 
         /// <summary>

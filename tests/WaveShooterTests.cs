@@ -245,6 +245,17 @@ public class WaveShooterTests
         Assert.Equal(2, Play.Count<BaseEnemy>());
     }
 
+    // Job 1: starting a game also fades out an end screen that shows.
+    [Fact]
+    public void StartingAGameFadesOutTheEndScreen()
+    {
+        Play.Example();
+        LoseAllLives();
+        UI.StartGame();
+        Play.Seconds(2f);
+        Assert.Equal(0f, UI.EndGameScreenGroup.alpha);
+    }
+
     // Job 12: walking into pickups heals, reloads and adds a life.
     [Fact]
     public void PickupsHealReloadAndAddALife()
