@@ -501,11 +501,6 @@ namespace UnityEngine
         {
             get { return _unscaledDeltaTime; }
         }
-
-        public static float time
-        {
-            get { return _time; }
-        }
     }
 }
 

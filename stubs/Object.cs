@@ -123,11 +123,6 @@ namespace UnityEngine
             get { return (Transform)_components[0]; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return _activeSelf; }

@@ -13,7 +13,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public Vector3 center;
 
         internal virtual float Radius
         {
@@ -30,17 +29,12 @@ namespace UnityEngine
             get { return GetComponent<Rigidbody>(); }
         }
 
-        internal Vector3 Center
-        {
-            get { return transform.position + center; }
-        }
-
         /// <summary>
         /// The point of the collider's core segment nearest to a point.
         /// </summary>
         internal Vector3 CorePoint(Vector3 point)
         {
-            Vector3 c = Center;
+            Vector3 c = transform.position;
             return new Vector3(c.x, Mathf.Clamp(point.y, c.y - HalfSegment, c.y + HalfSegment), c.z);
         }
 
@@ -58,7 +52,7 @@ namespace UnityEngine
 
         internal bool Overlaps(Collider other)
         {
-            Vector3 a = Center, b = other.Center;
+            Vector3 a = transform.position, b = other.transform.position;
             float gap = Mathf.Max(0f, Mathf.Abs(a.y - b.y) - HalfSegment - other.HalfSegment);
             float flat = new Vector3(a.x - b.x, 0f, a.z - b.z).magnitude;
             return flat * flat + gap * gap < (Radius + other.Radius) * (Radius + other.Radius);
@@ -103,7 +97,7 @@ namespace UnityEngine
         {
             Vector3 start = transform.position;
             Vector3 end = start + motion;
-            float standing = height / 2f - center.y;
+            float standing = height / 2f;
             isGrounded = end.y <= standing + 0.001f;
             if (isGrounded)
                 end.y = standing;
@@ -118,7 +112,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
 
         /// <summary>
         /// Pushes the body away from the blast, less with distance, nothing past the radius.
@@ -128,7 +121,7 @@ namespace UnityEngine
             Vector3 away = transform.position - explosionPosition;
             float share = 1f - away.magnitude / explosionRadius;
             if (share > 0f)
-                velocity += away.normalized * (explosionForce * share / mass);
+                velocity += away.normalized * (explosionForce * share);
         }
     }
 
@@ -177,8 +170,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Collider collider;
-        public float distance;
     }
 
     /// <summary>
@@ -212,9 +203,7 @@ namespace UnityEngine
                 Collider hit = candidates.FirstOrDefault(c => c.DistanceTo(sphere) < radius);
                 if (hit != null)
                 {
-                    hitInfo.collider = hit;
                     hitInfo.point = hit.ClosestPoint(sphere);
-                    hitInfo.distance = travelled;
                     return true;
                 }
             }
