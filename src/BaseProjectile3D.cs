@@ -79,9 +79,8 @@ public class BaseProjectile3D : NetworkBehaviour
                 // Placed at the point of the hit surface nearest the projectile, not at the
                 // projectile's centre.
                 impactGO.transform.position = collision.collider.ClosestPoint(transform.position);
-                // The coroutine runs on this projectile, which is despawned just below, so the
-                // cleanup depends on the null check in DestroyImpactGO.
-                StartCoroutine(DestroyImpactGO(impactGO));
+                // Timed on the effect itself, since this projectile is despawned just below.
+                Destroy(impactGO, 0.7f);
             }
         }
         // Runs whether or not a character was hit, so every server side collision ends the

@@ -73,7 +73,7 @@ public class RocketProjectile3D : BaseProjectile3D
         {
             GameObject impactGO = Instantiate(ImpactPrefab);
             impactGO.transform.position = transform.position;
-            StartCoroutine(DestroyImpactGO(impactGO));
+            Destroy(impactGO, 0.7f);
         }
         // Removed with a local Destroy, unlike NetworkServer.Destroy in the base class.
         Destroy(gameObject);

@@ -31,7 +31,7 @@ public class ThirdPersonCamera3D : BaseCamera
         CollisionAvoidance();
 
         // Determine camera position target.
-        _cameraPosition = _player.position - (_player.forward.normalized * FollowDistance) + new Vector3(0.0f, _player.position.y + CameraHeight);
+        _cameraPosition = _player.position - (_player.forward.normalized * FollowDistance) + new Vector3(0.0f, CameraHeight);
 
         // Lerp to the target's position.
         if (UseCameraHoming && _homing || FirstRun)

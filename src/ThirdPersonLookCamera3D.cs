@@ -113,7 +113,7 @@ public class ThirdPersonLookCamera3D : ThirdPersonCamera3D
         if (CameraTarget != null)
         {
             // Determine camera position target.
-            transform.position = CameraTarget.position - (CameraTarget.forward.normalized * FollowDistance) + new Vector3(0.0f, CameraTarget.position.y + CameraHeight);
+            transform.position = CameraTarget.position - (CameraTarget.forward.normalized * FollowDistance) + new Vector3(0.0f, CameraHeight);
 
             // Runs after placement, so the cast starts at the target's head and aims at the new
             // position.

@@ -419,13 +419,8 @@ public class WaveShooterManager3D : BaseGameManager
 
         if (_players != null && _players.Count > 0)
         {
-            // The sender also gets the message back through the RPC.
-            foreach (PlayerController3D otherPlayer in _players)
-            {
-                if (otherPlayer != null)
-
-                    otherPlayer.RpcReceiveChatMessage(message);
-            }
+            // One RPC runs on every client, the sender's included.
+            player.RpcReceiveChatMessage(message);
         }
     }
 }

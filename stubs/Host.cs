@@ -24,6 +24,7 @@ namespace UnityEngine
         private static readonly Dictionary<int, Action> _builders = new Dictionary<int, Action>();
         private static readonly List<GameObject> _scene = new List<GameObject>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
+        private static readonly Dictionary<Object, float> _timedDestroys = new Dictionary<Object, float>();
         private static readonly List<Coroutine> _routines = new List<Coroutine>();
         private static readonly Dictionary<string, MethodInfo> _messages = new Dictionary<string, MethodInfo>();
         private static HashSet<Tuple<Collider, Collider>> _contacts = new HashSet<Tuple<Collider, Collider>>();
@@ -294,8 +295,19 @@ namespace UnityEngine
                 _destroyQueue.Add(obj);
         }
 
+        internal static void QueueDestroy(Object obj, float time)
+        {
+            if (!ReferenceEquals(obj, null))
+                _timedDestroys[obj] = time;
+        }
+
         private static void FlushDestroys()
         {
+            foreach (Object due in _timedDestroys.Where(p => p.Value <= Time._time + 1e-5f).Select(p => p.Key).ToList())
+            {
+                _timedDestroys.Remove(due);
+                QueueDestroy(due);
+            }
             while (_destroyQueue.Count > 0)
             {
                 Object obj = _destroyQueue[0];
@@ -346,6 +358,7 @@ namespace UnityEngine
             foreach (GameObject go in _scene.Where(g => g.transform.parent == null).ToList())
                 DestroyNow(go);
             _destroyQueue.Clear();
+            _timedDestroys.Clear();
             _routines.Clear();
             _contacts.Clear();
             _localPlayer = null;

@@ -85,6 +85,14 @@ namespace UnityEngine
             Host.QueueDestroy(obj);
         }
 
+        /// <summary>
+        /// Destroys the object once t seconds of game time have passed.
+        /// </summary>
+        public static void Destroy(Object obj, float t)
+        {
+            Host.QueueDestroy(obj, Time._time + t);
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();

@@ -36,7 +36,7 @@ public class CameraTests
         Assert.True(camera.forward.y < -0.99f);
     }
 
-    // Job 15: the third-person camera follows the local player and is pulled in by an obstacle.
+    // Job 15: the third-person camera follows the local player at CameraHeight above it and is pulled in by an obstacle.
     [Fact]
     public void ThirdPersonCameraFollowsTheLocalPlayerAndAvoidsObstacles()
     {
@@ -45,19 +45,19 @@ public class CameraTests
         Play.Scene(() =>
         {
             Play.Object("Other Player", new Vector3(10f, 0f, 0f), typeof(BasePlayerController)).tag = "Player";
-            GameObject local = Play.Object("Local Player", Vector3.zero, typeof(BasePlayerController));
+            GameObject local = Play.Object("Local Player", new Vector3(0f, 3f, 0f), typeof(BasePlayerController));
             local.tag = "Player";
             Host.AddLocalPlayer(local);
-            camera = Play.Object("Camera", new Vector3(0f, 2f, -6f), typeof(Camera), typeof(ThirdPersonCamera3D)).transform;
-            obstacle = Play.Object("Obstacle", new Vector3(0f, 1.9f, -2f), typeof(SphereCollider));
+            camera = Play.Object("Camera", new Vector3(0f, 5f, -6f), typeof(Camera), typeof(ThirdPersonCamera3D)).transform;
+            obstacle = Play.Object("Obstacle", new Vector3(0f, 4.9f, -2f), typeof(SphereCollider));
             obstacle.GetComponent<SphereCollider>().radius = 0.3f;
             obstacle.SetActive(false);
         });
         Play.Seconds(3f);
-        Assert.True(Vector3.Distance(new Vector3(0f, 2f, -2.5f), camera.position) < 0.2f);
+        Assert.True(Vector3.Distance(new Vector3(0f, 5f, -2.5f), camera.position) < 0.2f);
         obstacle.SetActive(true);
         Play.Seconds(1f);
-        Assert.True(Vector3.Distance(camera.position, new Vector3(0f, 1.6f, 0f)) < 2.2f);
+        Assert.True(Vector3.Distance(camera.position, new Vector3(0f, 4.6f, 0f)) < 2.2f);
     }
 
     private static float TargetYaw()
@@ -83,7 +83,9 @@ public class CameraTests
         Mouse(-1f, 540f);
         Assert.Equal(45f, TargetYaw(), 2);
         Play.Seconds(0.5f);
-        Assert.True(GameObject.FindGameObjectWithTag("MainCamera").transform.position.x < -1.5f);
+        Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
+        Assert.True(camera.position.x < -1.5f);
+        Assert.Equal(3.8f, camera.position.y, 2);
 
         Mouse(960f, 540f);
         SceneManager.LoadScene(0);

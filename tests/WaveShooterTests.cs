@@ -73,7 +73,7 @@ public class WaveShooterTests
         Assert.Equal(54f, gun.GetAmmoState().x);
     }
 
-    // Job 4: a bullet that hits damages by the weapon's Damage and goes; one past its range goes.
+    // Job 4: a bullet that hits damages by the weapon's Damage and goes, its impact effect soon after; one past its range goes.
     [Fact]
     public void BulletsDamageWhatTheyHitAndVanishPastTheirRange()
     {
@@ -94,6 +94,7 @@ public class WaveShooterTests
         Assert.Equal(3, Play.Count<BaseProjectile3D>());
         Play.Seconds(0.6f);
         Assert.Equal(0, Play.Count<BaseProjectile3D>());
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Impact(Clone)");
     }
 
     // Job 6: an enemy waits its Init delay, then chases and attacks every AttackRate in range.
@@ -297,7 +298,7 @@ public class WaveShooterTests
         Assert.Equal(3, Play.Count<Pickup>());
     }
 
-    // Job 16: Enter opens and focuses the chat; a sent line reaches every player, then the window fades.
+    // Job 16: Enter opens and focuses the chat; a sent line shows once, numbered by its sender, then the window fades.
     [Fact]
     public void ChatLinesReachEveryPlayerNumberedAndFadeAway()
     {
@@ -315,8 +316,8 @@ public class WaveShooterTests
 
         PlayerController3D second = UnityEngine.Object.Instantiate(Player);
         second.CmdSendChatMessage("yo");
-        Assert.Equal("Player 2: yo", lines.GetChild(2).GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal(3, lines.childCount);
+        Assert.Equal("Player 2: yo", lines.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(2, lines.childCount);
         Play.Seconds(16f);
         Assert.Equal(0f, UI.ChatWindowGroup.alpha);
     }
