@@ -59,9 +59,9 @@ public class ProjectileWeapon3D : BaseWeapon
     protected override void OnStart() //called by BaseWeapons, next to be called in the heirarchy.
     {
         base.OnStart();
-        // The owner is the object tagged Player, found once at start rather than the object
-        // holding the weapon.
-        _plr = GameObject.FindGameObjectWithTag("Player");
+        // The owner is the object at the root of the weapon's hierarchy, the character holding it,
+        // found once at start.
+        _plr = transform.root.gameObject;
         // Ammo is float to match MaxAmmo; it moves by one per shot.
         _crntAmmo = MaxAmmo;
     }
@@ -120,8 +120,8 @@ public class ProjectileWeapon3D : BaseWeapon
             BaseProjectile3D p = newProjectile.GetComponent<BaseProjectile3D>();
             if (p != null)
             {
-                // Needs a Player tagged object with an ICharacter; range and damage come from the
-                // weapon's own stats.
+                // The owner is the holder's ICharacter, or null if it has none; range and damage
+                // come from the weapon's own stats.
                 p.SetUpProjectile(Range, Damage, _plr.GetComponent<ICharacter>()); //Pass in range, damage taken from the weapon
                 // and our projectiles owner, in this case, the player.
             }
@@ -141,9 +141,8 @@ public class ProjectileWeapon3D : BaseWeapon
             }
             //Set projectile location and rotation            
             newProjectile.transform.position = firingPoint;
-            // Copies the weapon's local rotation onto the unparented projectile, where it counts
-            // as world rotation.
-            newProjectile.transform.localRotation = transform.localRotation;
+            // The weapon's world rotation, so the projectile points along its velocity.
+            newProjectile.transform.rotation = transform.rotation;
             if (_audioSrc != null && _attackSound != null)
                 _audioSrc.PlayOneShot(_attackSound);
 

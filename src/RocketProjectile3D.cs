@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 /// <summary>
@@ -40,12 +41,14 @@ public class RocketProjectile3D : BaseProjectile3D
 
         if (colliders != null)
         {
+            HashSet<BaseCharacter> hit = new HashSet<BaseCharacter>();
             //Loop through everything within the area.
             foreach (Collider enemy in colliders)
             {
                 BaseCharacter character = enemy.GetComponent<BaseCharacter>();
-                // Each collider is handled separately, so a character with several colliders is
-                // damaged more than once.
+                // A character with several colliders is handled at its first one only.
+                if (character != null && !hit.Add(character))
+                    continue;
                 if (character != null)
                 {
                     // Damage is flat across the radius, with no falloff by distance.

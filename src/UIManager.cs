@@ -193,11 +193,12 @@ public class UIManager : BaseUIManager
         //then invoke the start game event.
         if (StartMode)
         {
-            // Any key at all starts the game, including Return, so the chat check further down is
-            // skipped this frame because StartMode is already false only after StartGame runs.
+            // Any key at all starts the game, including Return; the return skips the chat check
+            // further down, which would otherwise run this frame now that StartMode is false.
             if (Input.anyKeyDown)
             {
                 StartGame();
+                return;
             }
         }
 
@@ -297,8 +298,8 @@ public class UIManager : BaseUIManager
         int oldHighscore = PlayerPrefs.GetInt(_highscoreValueName, 0);
         string oldHighscoreUsername = PlayerPrefs.GetString(_highscoreUsernameName, "nobody");
         
-        // Only a strictly higher score is saved; the name is stored later by OnEnterUsername, so
-        // until it is entered the old name stays paired with the new score.
+        // Only a strictly higher score is saved; the old name is cleared with it and the new one
+        // is stored later by OnEnterUsername, so until it is entered the record reads nobody.
         if(score > oldHighscore)
         {
             HighScoreTextField.text = string.Format("You have beat the current highscore of {0} set by {1}.", oldHighscore, oldHighscoreUsername);
@@ -307,6 +308,7 @@ public class UIManager : BaseUIManager
             //complex system we would submit an HTTP post to a MySQL/PHP database or Azure/Firebase
             //cloud to check if our local high score metric beats the globally set leaderboards for the game.
             PlayerPrefs.SetInt(_highscoreValueName, score);
+            PlayerPrefs.DeleteKey(_highscoreUsernameName);
             // The name field appears only on a new record.
             UsernameInputField.gameObject.SetActive(true);
         }
@@ -590,7 +592,8 @@ public class UIManager : BaseUIManager
         {
             // Only the local player's command is sent, and only the first one found.
             PlayerController3D[] players = GameObject.FindObjectsOfType<PlayerController3D>();
-            if(players != null && players.Length > 0)
+            // An empty field sends nothing.
+            if(players != null && players.Length > 0 && !string.IsNullOrEmpty(ChatEntryField.text))
             {
                 foreach(PlayerController3D player in players)
                 {

@@ -45,6 +45,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { _values[key] = value; }
         public static void SetFloat(string key, float value) { _values[key] = value; }
         public static void SetString(string key, string value) { _values[key] = value; }
+        public static void DeleteKey(string key) { _values.Remove(key); }
 
         public static void DeleteAll()
         {

@@ -55,7 +55,7 @@ public class WaveShooterTests
         Assert.Equal(1f, Player.transform.position.y, 3);
     }
 
-    // Job 3: Fire1 fires a burst of the machine gun, only as often as the attack rate allows.
+    // Job 3: Fire1 fires a burst of the machine gun, only as often as the attack rate allows; bullets point where they fly.
     [Fact]
     public void FireShootsABurstOnlyAsOftenAsTheAttackRateAllows()
     {
@@ -71,6 +71,12 @@ public class WaveShooterTests
         Play.Press(KeyCode.Mouse0);
         Play.Seconds(0.2f);
         Assert.Equal(54f, gun.GetAmmoState().x);
+
+        Play.Seconds(1f);
+        Player.transform.GetChild(0).rotation = Quaternion.Euler(0f, 90f, 0f);
+        Play.Press(KeyCode.Mouse0);
+        BaseProjectile3D bullet = Play.Find<BaseProjectile3D>();
+        Assert.True(Vector3.Distance(bullet.transform.forward, bullet.GetComponent<Rigidbody>().velocity.normalized) < 0.01f);
     }
 
     // Job 4: a bullet that hits damages by the weapon's Damage and goes, its impact effect soon after; one past its range goes.
@@ -113,7 +119,7 @@ public class WaveShooterTests
         Assert.Equal(health - 30f, Player.Health);
     }
 
-    // Job 7: a killed enemy adds its XP to its killer's score, raises KilledEvent, and the HUD shows it.
+    // Job 7: a killed enemy adds its XP to its killer's score (a second player's too), raises KilledEvent, and the HUD shows it.
     [Fact]
     public void KillingAnEnemyScoresItsXP()
     {
@@ -131,6 +137,16 @@ public class WaveShooterTests
         Assert.Equal("Score: 100", UI.ScoreTextField.text);
         Play.Frames(1);
         Assert.Equal(0, Play.Count<BaseEnemy>());
+
+        PlayerController3D second = UnityEngine.Object.Instantiate(Player);
+        second.transform.position = new Vector3(5f, 1f, 0f);
+        Play.Enemy(new Vector3(5.3f, 1f, 3f)).Health = 5f;
+        second.Score = 0;
+        Play.Frames(1);
+        second.transform.GetChild(0).GetChild(0).GetComponent<MachineGun3D>().OnAttack();
+        Play.Seconds(0.3f);
+        Assert.Equal(100, second.Score);
+        Assert.Equal(100, Player.Score);
     }
 
     private static void KillAll()
