@@ -193,20 +193,17 @@ public class BaseAudioManager : MonoBehaviour
         // Mute sends Muted each time; the toggle in OnAudioStateChanged mutes or restores.
         if (e.Info == PlayerActions.Mute)
         {
-            AudioStateEventArgs args = new AudioStateEventArgs(AudioState.Muted);
             // Fires the static event directly; this object's handler was added in Awake, so
             // the event is not null here.
-            AudioStateChangeEvent(this, args);
+            AudioStateChangeEvent(this, new AudioStateEventArgs(AudioState.Muted));
         }
         if (e.Info == PlayerActions.Pause)
         {
-            AudioStateEventArgs args = new AudioStateEventArgs(AudioState.Paused);
-            AudioStateChangeEvent(this, args);
+            AudioStateChangeEvent(this, new AudioStateEventArgs(AudioState.Paused));
         }
         if (e.Info == PlayerActions.Unpause)
         {
-            AudioStateEventArgs args = new AudioStateEventArgs(AudioState.Unpaused);
-            AudioStateChangeEvent(this, args);
+            AudioStateChangeEvent(this, new AudioStateEventArgs(AudioState.Unpaused));
         }
     }
 

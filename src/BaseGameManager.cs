@@ -125,7 +125,7 @@ public class BaseGameManager : NetworkBehaviour
     {
         // Null unless the server scan has run, so only read it on the server after
         // PlayerScanDelay.
-        _players = FindObjectsOfType<BasePlayerController>().Select(x => x as BasePlayerController).ToList(); //populate the player list   
+        _players = FindObjectsOfType<BasePlayerController>().ToList(); //populate the player list   
     }
     #endregion
 }

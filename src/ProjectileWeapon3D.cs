@@ -153,8 +153,7 @@ public class ProjectileWeapon3D : BaseWeapon
             {
                 // Speed is along the weapon's forward after spread, e.g. 5 units per second by
                 // default.
-                Vector3 vel = transform.forward * speed;
-                rb.velocity = vel;
+                rb.velocity = transform.forward * speed;
             }
             //Add new projectile to game
             NetworkServer.Spawn(newProjectile);

@@ -258,7 +258,7 @@ public class WaveShooterManager3D : BaseGameManager
 
                 //random pick a prefab to spawn and instantiate it so its a distinc instance
                 //and not a prefab reference
-                GameObject prefab = EnemyPrefabPool[Random.Range(0, EnemyPrefabPool.Count)].transform.gameObject;
+                GameObject prefab = EnemyPrefabPool[Random.Range(0, EnemyPrefabPool.Count)].gameObject;
                 if(prefab != null)
                 {
                     GameObject obj = GameObject.Instantiate(prefab);
@@ -349,9 +349,8 @@ public class WaveShooterManager3D : BaseGameManager
         // Scaled time, so a paused game also holds back the next wave.
         yield return new WaitForSeconds(DelayBetweenWaves);
 
-        System.EventArgs args = new System.EventArgs();
         if (WaveShooterManager3D.WaveBeginEvent != null)
-            WaveShooterManager3D.WaveBeginEvent(this, args);
+            WaveShooterManager3D.WaveBeginEvent(this, new System.EventArgs());
 
         SpawnWave(NextWaveNum);
 
