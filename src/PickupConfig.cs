@@ -2,8 +2,6 @@ using UnityEngine;
 /// <summary>
 /// PickupConfig.cs 
 /// Holds the attribute data of a pickup object.
-/// </summary>
-/// <summary>
 /// Each asset made from this menu describes one kind of pickup; Amount is read according to PType.
 /// </summary>
 [CreateAssetMenu(menuName = "Pickup", fileName = "Pickup.asset")]

@@ -5,12 +5,12 @@ using UnityEngine;
 /// Enum representing the possible player actions that are triggered by keyboard commands.
 /// </summary>
 public enum PlayerActions {
-	/// <summary>
-	/// SpawnDone is also raised in code when the local player starts.
-	/// </summary>
 	None,
 	Fire1,
 	Fire2,
+	/// <summary>
+	/// SpawnDone is also raised in code when the local player starts.
+	/// </summary>
     SpawnDone,
 	Pause,
     Unpause,

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// StatsEventHandlers.cs 
+/// PlayerStatChangedEventArgs.cs 
 /// This file contains the event data raised by stat based actions.
 /// </summary>
 public class PlayerStatChangedEventArgs : EventArgs

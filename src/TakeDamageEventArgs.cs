@@ -1,6 +1,6 @@
 using System;
 /// <summary>
-/// DamageEventHandlers.cs 
+/// TakeDamageEventArgs.cs 
 /// This file contains the event data raised by damage based actions.
 /// </summary>
 public class TakeDamageEventArgs : EventArgs

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// UIEventHandlers.cs 
+/// ValueChangedEventArgs.cs 
 /// This file contains the event data raised by UI elements.
 /// </summary>
 public class ValueChangedEventArgs : EventArgs

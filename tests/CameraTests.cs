@@ -27,7 +27,7 @@ public class CameraTests
         Assert.True(Vector3.Distance(new Vector3(4f, 3f, -10f), camera.position) < 0.01f);
     }
 
-    // Job 15: the 3D top-down camera eases to _CameraHeight above the player and looks down at it.
+    // Job 15: the 3D top-down camera eases to _cameraHeight above the player and looks down at it.
     [Fact]
     public void TopDownCamera3DFollowsFromAbove()
     {
